@@ -24,7 +24,7 @@ namespace Pentasol {
 		public void SetupNewAutoplay() {
 			random = new Random();
 			board = new FastBoard();
-			// Holds 300 counters; nothing here fills it.
+			// Holds 300 counters, one per game length; PlayRandomGameU fills it.
 			gamesHistogramData = new long[300];
 			gamesPlayed = 0;
 			bestGameMoves = new ArrayList();
@@ -58,6 +58,20 @@ namespace Pentasol {
 			} while(n > 0);
 			gamesPlayed++;
 			return board.noOfMoves;
+		}
+
+		/// <summary>
+		/// Plays one random game and records it in the histogram and, when it is the longest so
+		/// far, as the best game. Returns number of moves made.
+		/// </summary>
+		public int PlayRandomGameU() {
+			int noOfMoves = PlayRandomGame();
+			gamesHistogramData[noOfMoves]++;
+			if(noOfMoves > bestGameNoOfMoves) {
+				bestGameNoOfMoves = noOfMoves;
+				bestGameMoves = board.HistoryMoves;
+			}
+			return noOfMoves;
 		}
 
 		/// <summary>

@@ -35,6 +35,14 @@ namespace Pentasol
 		private static int[]    directionY_     = { 0, 0, 0, 0, 0, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, -1, -1, -1, -1, -1 };
 		private static string[] offsetToCenter_ = { "-2", "-1", "0", "+1", "+2", "-2", "-1", "0", "+1", "+2", 
 													  "-2", "-1", "0", "+1", "+2", "-2", "-1", "0", "+1", "+2" };
+		private static Direction[] forwardDir_  = { Direction.Rt, Direction.Rt, Direction.Rt, Direction.Rt, Direction.Rt, 
+													  Direction.Dn, Direction.Dn, Direction.Dn, Direction.Dn, Direction.Dn, 
+													  Direction.DnRt, Direction.DnRt, Direction.DnRt, Direction.DnRt, Direction.DnRt, 
+													  Direction.UpRt, Direction.UpRt, Direction.UpRt, Direction.UpRt, Direction.UpRt };
+		private static Direction[] backwardDir_ = { Direction.Lt, Direction.Lt, Direction.Lt, Direction.Lt, Direction.Lt, 
+													  Direction.Up, Direction.Up, Direction.Up, Direction.Up, Direction.Up, 
+													  Direction.UpLt, Direction.UpLt, Direction.UpLt, Direction.UpLt, Direction.UpLt, 
+													  Direction.DnLt, Direction.DnLt, Direction.DnLt, Direction.DnLt, Direction.DnLt };
 
 		/// <summary>
 		/// The line's end squares relative to (x, y). For example, moveID 3 at (10,5) gives x1=9
@@ -92,6 +100,14 @@ namespace Pentasol
 		public string offsetToCenter
 		{
 			get {return offsetToCenter_[moveID];}
+		}
+		public Direction forwardDir
+		{
+			get {return forwardDir_[moveID];}
+		}
+		public Direction backwardDir
+		{
+			get {return backwardDir_[moveID];}
 		}
 
 

@@ -127,16 +127,6 @@ namespace Pentasol
 			}
 			AppOptions.RunCounter++;
 
-			// Position and size the window (at startup, this is done in Designer, and is
-			// equal to the default position and size); this is done even at first startup,
-			// as the location won't be set until after first session of a locally changed
-			// version.
-			this.Left = AppOptions.ApplicationLeft;
-			// These saved values are written in frmMain_Closing.
-			this.Top = AppOptions.ApplicationTop;
-			this.Width = AppOptions.ApplicationWidth;
-			this.Height = AppOptions.ApplicationHeight;
-
 			// Initialize strings for change of language functionality
 			resourceDefault = new ResourceManager("Pentasol.frmMainStrings",
 				this.GetType().Assembly);
@@ -372,7 +362,6 @@ namespace Pentasol
 			// 
 			this.mnuAnalyze.Index = 2;
 			this.mnuAnalyze.Text = "Analysis details...";
-			this.mnuAnalyze.Visible = false;
 			this.mnuAnalyze.Click += new System.EventHandler(this.mnuAnalyze_Click);
 			// 
 			// mnuTools
@@ -1151,6 +1140,17 @@ namespace Pentasol
 
 		private void frmMain_Load(object sender, System.EventArgs e)
 		{
+			// Position and size the window (at startup, this is done in Designer, and is
+			// equal to the default position and size); this is done even at first startup,
+			// as the location won't be set until after first session of a locally changed
+			// version. It is done on Load, after the form's auto-scaling, so the saved size is
+			// not scaled again.
+			this.Left = AppOptions.ApplicationLeft;
+			// These saved values are written in frmMain_Closing.
+			this.Top = AppOptions.ApplicationTop;
+			this.Width = AppOptions.ApplicationWidth;
+			this.Height = AppOptions.ApplicationHeight;
+
 			PositionPanelControls();
 		}
 

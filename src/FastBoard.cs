@@ -8,7 +8,7 @@ namespace Pentasol {
     /// A 30 by 30 grid starting from the cross layout; histMoves is the undo stack and knownMoves
     /// remembers when each move first became possible.
     /// </summary>
-    public class GameBoard {
+    public class FastBoard {
 		private int BOARD_SIZE = 30;
 		private Square[,] arrBoard;
 		private ArrayList histMoves;
@@ -16,13 +16,18 @@ namespace Pentasol {
 		private int referencePointX;
 		private int referencePointY;
 		private int noOfMoves_;
+		// The squares where a move can be: the marks' bounding rectangle grown by one square
+		public int SearchMinX { get; private set; }
+		public int SearchMaxX { get; private set; }
+		public int SearchMinY { get; private set; }
+		public int SearchMaxY { get; private set; }
 		public ArrayList HistoryMoves {
 			get {
 				return histMoves;
 			}
 		}
 
-		public GameBoard() {
+		public FastBoard() {
 			SetupNewBoard();
 		}
 
@@ -77,6 +82,10 @@ namespace Pentasol {
 			// writes it first so moves can be read relative to it.
 			referencePointX = x + 3;
 			referencePointY = y + 3;
+			SearchMinX = x - 1;
+			SearchMaxX = x + 10;
+			SearchMinY = y - 1;
+			SearchMaxY = y + 10;
 			histMoves = new ArrayList();
 			knownMoves = new ArrayList();
 			noOfMoves_ = 0;
@@ -88,7 +97,7 @@ namespace Pentasol {
 			}
 		}
 
-		public void MakeMove(OMove move) {
+		public void MakeMove(Move move) {
 			int dx, dy;
 			Direction dirMove = move.forwardDir;
 			Direction dirMoveReverse = move.backwardDir;
@@ -107,6 +116,10 @@ namespace Pentasol {
 			arrBoard[move.x1 + dx * 4, move.y1 + dy * 4].AddConnection(dirMoveReverse);
 			histMoves.Add(move);
 			noOfMoves_++;
+			SearchMinX = Math.Max(0, Math.Min(SearchMinX, move.x - 1));
+			SearchMaxX = Math.Min(BOARD_SIZE - 1, Math.Max(SearchMaxX, move.x + 1));
+			SearchMinY = Math.Max(0, Math.Min(SearchMinY, move.y - 1));
+			SearchMaxY = Math.Min(BOARD_SIZE - 1, Math.Max(SearchMaxY, move.y + 1));
 		}
 
 		/// <summary>
@@ -115,7 +128,7 @@ namespace Pentasol {
 		/// </summary>
 		public void UndoMove() {
 			int dx, dy;
-			OMove move = (OMove)histMoves[histMoves.Count - 1];
+			Move move = (Move)histMoves[histMoves.Count - 1];
 			Direction dirMove = move.forwardDir;
 			Direction dirMoveReverse = move.backwardDir;
 			dx = (move.x2 - move.x1) / 4;
@@ -134,21 +147,22 @@ namespace Pentasol {
 			CleanKnownMoves();
 		}
 
-		public void Draw(Graphics g, float width, float height, ArrayList moves, OMove highlightMove) {
+		public void Draw(Graphics g, float width, float height, ArrayList moves, Move highlightMove) {
 			g.PageUnit = GraphicsUnit.Pixel;
 			float arrBoardWidth, arrBoardHeight, xPos, yPos, squareWidth, squareHeight;
 			GetDimensions(width, height, out arrBoardWidth, out arrBoardHeight, out xPos, out yPos, out squareWidth, out squareHeight);
 
-			// Draw grid
-			for(int j = 0; j <= BOARD_SIZE; j++) {
-				g.DrawLine(Pens.LightGray, xPos, yPos + j * squareHeight, xPos + arrBoardWidth, yPos + j * squareHeight);
-				g.DrawLine(Pens.LightGray, xPos + j * squareWidth, yPos, xPos + j * squareWidth, yPos + arrBoardHeight);
+			// Draw grid: between the squares in Center style, through their middles in Paperlook
+			float gridOffset = AppOptions.BoardLayout == 1 ? 0.5f : 0f;
+			for(int j = 0; j + gridOffset <= BOARD_SIZE; j++) {
+				g.DrawLine(Pens.LightGray, xPos, yPos + (j + gridOffset) * squareHeight, xPos + arrBoardWidth, yPos + (j + gridOffset) * squareHeight);
+				g.DrawLine(Pens.LightGray, xPos + (j + gridOffset) * squareWidth, yPos, xPos + (j + gridOffset) * squareWidth, yPos + arrBoardHeight);
 			}
 
 			// Draw previous move rectangles
 			if(highlightMove != null && moves.Count > 1) {
 				Brush backgroundBrush = new SolidBrush(Color.Wheat);
-				foreach(OMove prevMove in moves) {
+				foreach(Move prevMove in moves) {
 					float dx = (prevMove.x2 - prevMove.x1) / 4;
 					float dy = (prevMove.y2 - prevMove.y1) / 4;
 					for(int j = 0; j < 5; j++) {
@@ -203,7 +217,7 @@ namespace Pentasol {
 				if(AppOptions.DisplayPossibleMoves) {
 					Pen pen2 = new Pen(Color.Orange);
 					ArrayList allmoves = GetAllMoves();
-					foreach(OMove move in allmoves) {
+					foreach(Move move in allmoves) {
 						float x = xPos + move.x * squareWidth;
 						float y = yPos + move.y * squareHeight;
 						g.DrawRectangle(pen2, x, y, squareWidth, squareHeight);
@@ -224,9 +238,9 @@ namespace Pentasol {
 		public ArrayList GetAllMoves() {
 			ArrayList moves = new ArrayList();
 			// Rows are scanned in the outer loop, so moves come back ordered by y then x.
-			for(int j = 0; j < BOARD_SIZE; j++) {
-				for(int i = 0; i < BOARD_SIZE; i++) {
-					GetMoves(i, j, moves);
+			for(int j = SearchMinY; j <= SearchMaxY; j++) {
+				for(int i = SearchMinX; i <= SearchMaxX; i++) {
+					GetMovesOpt(i, j, moves);
 				}
 			}
 			return moves;
@@ -248,7 +262,7 @@ namespace Pentasol {
 			}
 		}
 
-		public void GetMoves(int x, int y, ArrayList moves) {
+		public void GetMovesOpt(int x, int y, ArrayList moves) {
 			if(x >= 0 && x < BOARD_SIZE && y >= 0 && y < BOARD_SIZE) {
 				if(!arrBoard[x, y].HasMark()) {
 					GetMovesSingleOrientation(x, y, Orientation.UpDown, moves);
@@ -279,7 +293,7 @@ namespace Pentasol {
 				sw.WriteLine("# List of moves starts with coordinates for the reference point");
 				sw.WriteLine("#");
 				sw.WriteLine("(" + referencePointX + "," + referencePointY + ")");
-				foreach(OMove move in histMoves) {
+				foreach(Move move in histMoves) {
 					sw.WriteLine(move.ToString());
 				}
 			} finally {
@@ -295,7 +309,7 @@ namespace Pentasol {
 		/// </summary>
 		private void GetMovesSingleOrientation(int x, int y, Orientation orient, ArrayList moves) {
 			if(arrBoard[x, y].HasMark()) return;
-			int dx0, dy0, dx, dy;
+			int dx0, dy0, dx, dy, moveGroup;
 			Direction dir1, dir2;
 			switch(orient) {
 				case Orientation.UpDown:
@@ -304,6 +318,7 @@ namespace Pentasol {
 					dx = 0;
 					dy = 1;
 					dir1 = Direction.Up;
+					moveGroup = 5;
 					dir2 = Direction.Dn;
 					break;
 				case Orientation.LeftRight:
@@ -312,6 +327,7 @@ namespace Pentasol {
 					dx = 1;
 					dy = 0;
 					dir1 = Direction.Lt;
+					moveGroup = 0;
 					dir2 = Direction.Rt;
 					break;
 				case Orientation.UpLeftDownRight:
@@ -320,6 +336,7 @@ namespace Pentasol {
 					dx = 1;
 					dy = 1;
 					dir1 = Direction.UpLt;
+					moveGroup = 10;
 					dir2 = Direction.DnRt;
 					break;
 				case Orientation.DownLeftUpRight:
@@ -328,6 +345,7 @@ namespace Pentasol {
 					dx = 1;
 					dy = -1;
 					dir1 = Direction.DnLt;
+					moveGroup = 15;
 					dir2 = Direction.UpRt;
 					break;
 				default:
@@ -375,10 +393,9 @@ namespace Pentasol {
 					// start x 8 with x 12 gives 8 + 2 - 12 = -2, which tells apart moves at the
 					// same cell and orientation.
 					int offsetToCenter = dx > 0 ? fx1 + dx * 2 - x : fy1 + dy * 2 - y;
-					// fx and fy still hold the last cell visited, the far end of the window,
-					// because n reaches 5 only when the loop runs all five steps without breaking.
-					moves.Add(new OMove(fx1, fy1, fx, fy, x, y, orient, dir2, dir1, offsetToCenter));
-					SetBornTime((OMove)moves[moves.Count - 1]);
+					// The move's table index is its orientation's group plus the offset, 0 to 4.
+					moves.Add(new Move(x, y, moveGroup + offsetToCenter + 2));
+					SetBornTime((Move)moves[moves.Count - 1]);
 				}
 			}
 		}
@@ -394,9 +411,9 @@ namespace Pentasol {
 		/// A move keeps the move count from when it first appeared, matched by cell, orientation
 		/// and centre offset, so ordering by age stays stable across regeneration.
 		/// </summary>
-		private void SetBornTime(OMove move) {
+		private void SetBornTime(Move move) {
 			bool foundMove = false;
-			foreach(OMove knownMove in knownMoves) {
+			foreach(Move knownMove in knownMoves) {
 				if(knownMove.x == move.x && knownMove.y == move.y && knownMove.orientation == move.orientation && knownMove.offsetToCenter == move.offsetToCenter) {
 					move.bornTime = knownMove.bornTime;
 					foundMove = true;
@@ -407,14 +424,14 @@ namespace Pentasol {
 				move.bornTime = noOfMoves;
 				// A separate copy is stored so later changes to the returned move cannot change
 				// the recorded time.
-				knownMoves.Add(new OMove(move.x1, move.y1, move.x2, move.y2, move.x, move.y, move.orientation, move.forwardDir, move.backwardDir, move.offsetToCenter));
-				((OMove)knownMoves[knownMoves.Count - 1]).bornTime = move.bornTime;
+				knownMoves.Add(new Move(move.x, move.y, move.moveID));
+				((Move)knownMoves[knownMoves.Count - 1]).bornTime = move.bornTime;
 			}
 		}
 		private void CleanKnownMoves() {
 			int i = 0;
 			while(i < knownMoves.Count) {
-				if(((OMove)knownMoves[i]).bornTime >= noOfMoves) {
+				if(((Move)knownMoves[i]).bornTime >= noOfMoves) {
 					knownMoves.RemoveAt(i);
 				} else {
 					i++;
