@@ -318,8 +318,8 @@ namespace Pentasol {
 					dx = 0;
 					dy = 1;
 					dir1 = Direction.Up;
-					moveGroup = 5;
 					dir2 = Direction.Dn;
+					moveGroup = 5;
 					break;
 				case Orientation.LeftRight:
 					dx0 = x - 4;
@@ -327,8 +327,8 @@ namespace Pentasol {
 					dx = 1;
 					dy = 0;
 					dir1 = Direction.Lt;
-					moveGroup = 0;
 					dir2 = Direction.Rt;
+					moveGroup = 0;
 					break;
 				case Orientation.UpLeftDownRight:
 					dx0 = x - 4;
@@ -336,8 +336,8 @@ namespace Pentasol {
 					dx = 1;
 					dy = 1;
 					dir1 = Direction.UpLt;
-					moveGroup = 10;
 					dir2 = Direction.DnRt;
+					moveGroup = 10;
 					break;
 				case Orientation.DownLeftUpRight:
 					dx0 = x - 4;
@@ -345,8 +345,8 @@ namespace Pentasol {
 					dx = 1;
 					dy = -1;
 					dir1 = Direction.DnLt;
-					moveGroup = 15;
 					dir2 = Direction.UpRt;
+					moveGroup = 15;
 					break;
 				default:
 					throw new Exception("GetMovesSingleOrientation: Illegal orientation");

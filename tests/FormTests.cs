@@ -225,6 +225,7 @@ public class FormTests
 			System.Threading.Thread thread = (System.Threading.Thread)Get(form, "t");
 			Assert.True(thread.IsAlive);
 			Assert.True(Control<Panel>(form, "pnlAnalyze").Visible);
+			Assert.True(Control<MenuItem>(form, "mnuAnalyze").Visible);
 			Label games = Control<Label>(form, "lblGamesAnalyzed");
 			for (int i = 0; i < 600 && games.Text == "0"; i++)
 				System.Threading.Thread.Sleep(100);
