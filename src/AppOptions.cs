@@ -123,10 +123,8 @@ namespace Pentasol {
 				return strCurrentLanguage;
 			}
 			set {
-				// The check tests the language currently stored, not the incoming value, so any
-				// string can be assigned as long as the present one is one of the three known
-				// names.
-				if(strCurrentLanguage.Equals(LANGUAGE_DEFAULT) || strCurrentLanguage.Equals(LANGUAGE_SWEDISH) || strCurrentLanguage.Equals(LANGUAGE_GERMAN)) {
+				// Only the three known names are accepted.
+				if(value.Equals(LANGUAGE_DEFAULT) || value.Equals(LANGUAGE_SWEDISH) || value.Equals(LANGUAGE_GERMAN)) {
 					strCurrentLanguage = value;
 					Application.UserAppDataRegistry.SetValue(CURRENT_LANGUAGE, strCurrentLanguage);
 				} else {

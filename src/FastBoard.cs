@@ -171,6 +171,7 @@ namespace Pentasol {
 						g.FillRectangle(backgroundBrush, rectx, recty, squareWidth, squareHeight);
 					}
 				}
+				backgroundBrush.Dispose();
 			}
 
 			// Draw Xs, |s, /s, \s and possible move rectangles
@@ -210,9 +211,11 @@ namespace Pentasol {
 						if((directions & Direction.UpLt) > 0) {
 							g.DrawLine(pen4, dlx, dly, dlx - 0.5f * squareWidth, dly - 0.5f * squareHeight);
 						}
+						pen4.Dispose();
 					}
 				}
 			}
+			pen.Dispose();
 			{
 				if(AppOptions.DisplayPossibleMoves) {
 					Pen pen2 = new Pen(Color.Orange);
@@ -222,6 +225,7 @@ namespace Pentasol {
 						float y = yPos + move.y * squareHeight;
 						g.DrawRectangle(pen2, x, y, squareWidth, squareHeight);
 					}
+					pen2.Dispose();
 				}
 				if(highlightMove != null) {
 					Pen pen2 = new Pen(Brushes.Yellow, 4);
@@ -231,6 +235,7 @@ namespace Pentasol {
 					x2 = xPos + (highlightMove.x2 + 0.5f) * squareWidth;
 					y2 = yPos + (highlightMove.y2 + 0.5f) * squareHeight;
 					g.DrawLine(pen2, x1, y1, x2, y2);
+					pen2.Dispose();
 				}
 			}
 		}

@@ -52,7 +52,7 @@ namespace Pentasol
 		#region Methods
 
 		/// <summary>
-		/// Refreshes the figures and the histogram; called from the analysis thread while open.
+		/// Refreshes the figures and the histogram; called after each batch of games while open.
 		/// </summary>
 		public void UpdateControls()
 		{

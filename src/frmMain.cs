@@ -56,6 +56,9 @@ namespace Pentasol
 		// Stores the x,y position under the cursor
 			int oldX, oldY;
 
+		// Cursor with a plus sign, shown where there are two or more moves
+			Cursor cursorPlusSign;
+
 		#region Windows Form Designer generated code
 		private System.Windows.Forms.MainMenu mainMenu1;
 		private System.Windows.Forms.Panel pnlStatus;
@@ -134,6 +137,7 @@ namespace Pentasol
 				this.GetType().Assembly);
 			resourceGerman = new ResourceManager("Pentasol.frmMainStringsGer",
 				this.GetType().Assembly);
+			cursorPlusSign = new Cursor(this.GetType(), "ArrowWithPlusSign.cur");
 
 			// Set the language according to user options
 			SetLanguage(AppOptions.CurrentLanguage);
@@ -772,7 +776,7 @@ namespace Pentasol
 				highlightMove = (moves.Count > 0) ? (Move)moves[highlightIndex] : null;			
 
 				// Insert plus sign in cursor if there are two or more moves
-				picBoard.Cursor = (moves.Count > 1) ? new Cursor(this.GetType(), "ArrowWithPlusSign.cur") : Cursors.Default;
+				picBoard.Cursor = (moves.Count > 1) ? cursorPlusSign : Cursors.Default;
 
 				picBoard.Invalidate();
 			}
@@ -850,6 +854,9 @@ namespace Pentasol
 	
 		private void mnuNew_Click(object sender, System.EventArgs e)
 		{
+			if(!ConfirmOverwrite())
+				return ;
+
 			// Start new game
 			InitializeNewGame();
 
@@ -891,6 +898,7 @@ namespace Pentasol
 			o = new frmOptions();
 			o.ShowDialog(this);
 			o.Hide();
+			o.Dispose();
 			// Options can switch background analysis on or off, so the thread and panel are
 			// re-synced after the dialog closes.
 			HandleBackgroundAnalysis();
@@ -1088,8 +1096,6 @@ namespace Pentasol
 			_frmAutoplay.autoplay = this.autoplay;
 			_frmAutoplay.ShowDialog(this);
 			_frmAutoplay.Hide();
-
-			this.currentGameNotSaved = false;
 		}
 
 		#region Game management
@@ -1123,6 +1129,13 @@ namespace Pentasol
 		// update the GUI.
 		public void ResultCallback(Autoplay autoplay2) 
 		{
+			// Called on the analysis thread; the update is handed on to the UI thread
+			if(InvokeRequired)
+			{
+				BeginInvoke(new ResultsCallback(ResultCallback), new object[] { autoplay2 });
+				return ;
+			}
+
 			// The reference is replaced by the worker's object, so the form reads counters that
 			// the worker keeps changing. The displayed values can be one batch of games out of
 			// date.
@@ -1294,8 +1307,7 @@ namespace Pentasol
 					// Callback to main form updates the effects of the background analysis
 					if (callback != null) 
 					{
-						// The callback is invoked directly on this worker thread, not marshalled
-						// to the UI thread, so ResultCallback and everything it touches run here.
+						// ResultCallback hands the update on to the UI thread.
 						callback(autoplay);
 					}
 

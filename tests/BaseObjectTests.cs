@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Pentasol;
 using Xunit;
 
@@ -14,6 +15,10 @@ public class BaseObjectTests
 	{
 		public ArrayList items = new ArrayList();
 		public int count;
+		public string title;
+		public int[] numbers;
+		public List<Item> list = new List<Item>();
+		public Dictionary<string, Item> byName = new Dictionary<string, Item>();
 	}
 
 	[Fact]
@@ -33,5 +38,23 @@ public class BaseObjectTests
 			Assert.NotSame(holder.items[i], copy.items[i]);
 			Assert.Equal(((Item)holder.items[i]).name, ((Item)copy.items[i]).name);
 		}
+	}
+
+	[Fact]
+	public void CloneKeepsNullFieldsAndLeavesTheOriginalsListAndDictionaryAlone()
+	{
+		Holder holder = new Holder();
+		Item item = new Item { name = "a" };
+		holder.list.Add(item);
+		holder.byName["a"] = item;
+
+		Holder copy = (Holder)holder.Clone();
+		Assert.Null(copy.title);
+		Assert.Null(copy.numbers);
+		Assert.Same(item, holder.list[0]);
+		Assert.Same(item, holder.byName["a"]);
+		Assert.NotSame(item, copy.list[0]);
+		Assert.NotSame(item, copy.byName["a"]);
+		Assert.Equal("a", copy.byName["a"].name);
 	}
 }

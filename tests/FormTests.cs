@@ -37,6 +37,23 @@ public class FormTests
 		return form;
 	}
 
+	// Answers the message box that the next handler opens, as a user would
+	static void Answer(DialogResult answer)
+	{
+		Timer timer = new Timer { Interval = 100 };
+		timer.Tick += delegate
+		{
+			foreach (Form open in Application.OpenForms)
+				if (open.Modal)
+				{
+					timer.Dispose();
+					open.DialogResult = answer;
+					return;
+				}
+		};
+		timer.Start();
+	}
+
 	static readonly string[] menus = { "mnuFile", "mnuNew", "mnuSaveAs", "mnuExit", "mnuEdit", "mnuUndo", "mnuTools", "mnuOptions", "mnuHelp", "mnuAbout", "mnuAutoplay", "mnuPlayGame", "mnuDisplayBestGame", "mnuAnalyze" };
 	static readonly string[] labels = { "lblPositionHeader", "lblMovesHeader", "lblLabelBest", "lblLabelGames", "btnDoMove" };
 
@@ -146,6 +163,10 @@ public class FormTests
 			Call(form, "MnuUndo_Click", null, EventArgs.Empty);
 			Assert.Equal(1, form.board.noOfMoves);
 			Assert.Single(Control<ListView>(form, "lswHistory").Items);
+			Answer(DialogResult.No);
+			Call(form, "mnuNew_Click", null, EventArgs.Empty);
+			Assert.Equal(1, form.board.noOfMoves);
+			Answer(DialogResult.Yes);
 			Call(form, "mnuNew_Click", null, EventArgs.Empty);
 			Assert.Equal(0, form.board.noOfMoves);
 			Assert.Equal(28, list.Items.Count);
@@ -227,9 +248,15 @@ public class FormTests
 			Assert.True(Control<Panel>(form, "pnlAnalyze").Visible);
 			Assert.True(Control<MenuItem>(form, "mnuAnalyze").Visible);
 			Label games = Control<Label>(form, "lblGamesAnalyzed");
+			ArrayList updaters = new ArrayList();
+			games.TextChanged += delegate { updaters.Add(System.Threading.Thread.CurrentThread); };
 			for (int i = 0; i < 600 && games.Text == "0"; i++)
+			{
 				System.Threading.Thread.Sleep(100);
+				Application.DoEvents();
+			}
 			Assert.NotEqual("0", games.Text);
+			Assert.Equal(new[] { System.Threading.Thread.CurrentThread }, updaters.ToArray());
 			Assert.NotEqual("0", Control<Label>(form, "lblBestGame").Text);
 
 			AppOptions.BackgroundAnalysis = false;
