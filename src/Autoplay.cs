@@ -77,7 +77,7 @@ namespace Pentasol {
 		/// <summary>
 		/// Replays bestGameMoves on a fresh board in stored order.
 		/// </summary>
-		public void ReplyBestMoves() {
+		public void ReplayBestMoves() {
 			board = new FastBoard();
 			foreach(Move move in bestGameMoves) {
 				// Move generation records when each move first appeared, so skipping this call

@@ -26,13 +26,13 @@ public class AutoplayTests
 	}
 
 	[Fact]
-	public void ReplyBestMovesReplaysTheBestGameToItsEnd()
+	public void ReplayBestMovesReplaysTheBestGameToItsEnd()
 	{
 		Autoplay autoplay = new Autoplay();
 		for (int i = 0; i < 5; i++)
 			autoplay.PlayRandomGameU();
 		ArrayList best = autoplay.bestGameMoves;
-		autoplay.ReplyBestMoves();
+		autoplay.ReplayBestMoves();
 		Assert.Equal(autoplay.bestGameNoOfMoves, autoplay.board.noOfMoves);
 		Assert.Equal(best, autoplay.board.HistoryMoves);
 		Assert.Empty(autoplay.board.GetAllMoves());
