@@ -149,14 +149,14 @@ namespace Pentasol {
 
 		public void Draw(Graphics g, float width, float height, ArrayList moves, Move highlightMove) {
 			g.PageUnit = GraphicsUnit.Pixel;
-			float arrBoardWidth, arrBoardHeight, xPos, yPos, squareWidth, squareHeight;
-			GetDimensions(width, height, out arrBoardWidth, out arrBoardHeight, out xPos, out yPos, out squareWidth, out squareHeight);
+			float boardWidth, boardHeight, xPos, yPos, squareWidth, squareHeight;
+			GetDimensions(width, height, out boardWidth, out boardHeight, out xPos, out yPos, out squareWidth, out squareHeight);
 
 			// Draw grid: between the squares in Center style, through their middles in Paperlook
 			float gridOffset = AppOptions.BoardLayout == 1 ? 0.5f : 0f;
 			for(int j = 0; j + gridOffset <= BOARD_SIZE; j++) {
-				g.DrawLine(Pens.LightGray, xPos, yPos + (j + gridOffset) * squareHeight, xPos + arrBoardWidth, yPos + (j + gridOffset) * squareHeight);
-				g.DrawLine(Pens.LightGray, xPos + (j + gridOffset) * squareWidth, yPos, xPos + (j + gridOffset) * squareWidth, yPos + arrBoardHeight);
+				g.DrawLine(Pens.LightGray, xPos, yPos + (j + gridOffset) * squareHeight, xPos + boardWidth, yPos + (j + gridOffset) * squareHeight);
+				g.DrawLine(Pens.LightGray, xPos + (j + gridOffset) * squareWidth, yPos, xPos + (j + gridOffset) * squareWidth, yPos + boardHeight);
 			}
 
 			// Draw previous move rectangles
@@ -184,58 +184,58 @@ namespace Pentasol {
 						g.DrawLine(pen, x + 0.3f * squareWidth, y + 0.3f * squareHeight, x + 0.7f * squareWidth, y + 0.7f * squareHeight);
 						g.DrawLine(pen, x + 0.3f * squareWidth, y + 0.7f * squareHeight, x + 0.7f * squareWidth, y + 0.3f * squareHeight);
 						Direction directions = arrBoard[i, j].GetConnections();
-						Pen pen4 = new Pen(Brushes.Black, 3);
+						Pen linePen = new Pen(Brushes.Black, 3);
 						float dlx = x + 0.5f * squareWidth;
 						float dly = y + 0.5f * squareHeight;
 						if((directions & Direction.Up) > 0) {
-							g.DrawLine(pen4, dlx, dly, dlx, dly - 0.5f * squareHeight);
+							g.DrawLine(linePen, dlx, dly, dlx, dly - 0.5f * squareHeight);
 						}
 						if((directions & Direction.UpRt) > 0) {
-							g.DrawLine(pen4, dlx, dly, dlx + 0.5f * squareWidth, dly - 0.5f * squareHeight);
+							g.DrawLine(linePen, dlx, dly, dlx + 0.5f * squareWidth, dly - 0.5f * squareHeight);
 						}
 						if((directions & Direction.Rt) > 0) {
-							g.DrawLine(pen4, dlx, dly, dlx + 0.5f * squareWidth, dly);
+							g.DrawLine(linePen, dlx, dly, dlx + 0.5f * squareWidth, dly);
 						}
 						if((directions & Direction.DnRt) > 0) {
-							g.DrawLine(pen4, dlx, dly, dlx + 0.5f * squareWidth, dly + 0.5f * squareHeight);
+							g.DrawLine(linePen, dlx, dly, dlx + 0.5f * squareWidth, dly + 0.5f * squareHeight);
 						}
 						if((directions & Direction.Dn) > 0) {
-							g.DrawLine(pen4, dlx, dly, dlx, dly + 0.5f * squareHeight);
+							g.DrawLine(linePen, dlx, dly, dlx, dly + 0.5f * squareHeight);
 						}
 						if((directions & Direction.DnLt) > 0) {
-							g.DrawLine(pen4, dlx, dly, dlx - 0.5f * squareWidth, dly + 0.5f * squareHeight);
+							g.DrawLine(linePen, dlx, dly, dlx - 0.5f * squareWidth, dly + 0.5f * squareHeight);
 						}
 						if((directions & Direction.Lt) > 0) {
-							g.DrawLine(pen4, dlx, dly, dlx - 0.5f * squareWidth, dly);
+							g.DrawLine(linePen, dlx, dly, dlx - 0.5f * squareWidth, dly);
 						}
 						if((directions & Direction.UpLt) > 0) {
-							g.DrawLine(pen4, dlx, dly, dlx - 0.5f * squareWidth, dly - 0.5f * squareHeight);
+							g.DrawLine(linePen, dlx, dly, dlx - 0.5f * squareWidth, dly - 0.5f * squareHeight);
 						}
-						pen4.Dispose();
+						linePen.Dispose();
 					}
 				}
 			}
 			pen.Dispose();
 			{
 				if(AppOptions.DisplayPossibleMoves) {
-					Pen pen2 = new Pen(Color.Orange);
+					Pen movePen = new Pen(Color.Orange);
 					ArrayList allmoves = GetAllMoves();
 					foreach(Move move in allmoves) {
 						float x = xPos + move.x * squareWidth;
 						float y = yPos + move.y * squareHeight;
-						g.DrawRectangle(pen2, x, y, squareWidth, squareHeight);
+						g.DrawRectangle(movePen, x, y, squareWidth, squareHeight);
 					}
-					pen2.Dispose();
+					movePen.Dispose();
 				}
 				if(highlightMove != null) {
-					Pen pen2 = new Pen(Brushes.Yellow, 4);
+					Pen highlightPen = new Pen(Brushes.Yellow, 4);
 					float x1, y1, x2, y2;
 					x1 = xPos + (highlightMove.x1 + 0.5f) * squareWidth;
 					y1 = yPos + (highlightMove.y1 + 0.5f) * squareHeight;
 					x2 = xPos + (highlightMove.x2 + 0.5f) * squareWidth;
 					y2 = yPos + (highlightMove.y2 + 0.5f) * squareHeight;
-					g.DrawLine(pen2, x1, y1, x2, y2);
-					pen2.Dispose();
+					g.DrawLine(highlightPen, x1, y1, x2, y2);
+					highlightPen.Dispose();
 				}
 			}
 		}
@@ -256,9 +256,9 @@ namespace Pentasol {
 		/// (-1,-1).
 		/// </summary>
 		public void GetPosition(float mouseX, float mouseY, float width, float height, out int x, out int y) {
-			float arrBoardWidth, arrBoardHeight, xPos, yPos, squareWidth, squareHeight;
-			GetDimensions(width, height, out arrBoardWidth, out arrBoardHeight, out xPos, out yPos, out squareWidth, out squareHeight);
-			if(mouseX >= xPos && mouseX < xPos + arrBoardWidth && mouseY >= yPos && mouseY < yPos + arrBoardHeight) {
+			float boardWidth, boardHeight, xPos, yPos, squareWidth, squareHeight;
+			GetDimensions(width, height, out boardWidth, out boardHeight, out xPos, out yPos, out squareWidth, out squareHeight);
+			if(mouseX >= xPos && mouseX < xPos + boardWidth && mouseY >= yPos && mouseY < yPos + boardHeight) {
 				x = (int)((mouseX - xPos) / squareWidth);
 				y = (int)((mouseY - yPos) / squareHeight);
 			} else {
@@ -404,13 +404,13 @@ namespace Pentasol {
 				}
 			}
 		}
-		private void GetDimensions(float width, float height, out float arrBoardWidth, out float arrBoardHeight, out float xPos, out float yPos, out float squareWidth, out float squareHeight) {
-			arrBoardWidth = (float)(0.8 * width);
-			arrBoardHeight = (float)(0.8 * height);
+		private void GetDimensions(float width, float height, out float boardWidth, out float boardHeight, out float xPos, out float yPos, out float squareWidth, out float squareHeight) {
+			boardWidth = (float)(0.8 * width);
+			boardHeight = (float)(0.8 * height);
 			xPos = (float)(0.1 * width);
 			yPos = (float)(0.1 * height);
-			squareWidth = arrBoardWidth / BOARD_SIZE;
-			squareHeight = arrBoardHeight / BOARD_SIZE;
+			squareWidth = boardWidth / BOARD_SIZE;
+			squareHeight = boardHeight / BOARD_SIZE;
 		}
 		/// <summary>
 		/// A move keeps the move count from when it first appeared, matched by cell, orientation
