@@ -243,7 +243,7 @@ public class FormTests
 		frmMain form = NewMain();
 		try
 		{
-			System.Threading.Thread thread = (System.Threading.Thread)Get(form, "t");
+			System.Threading.Thread thread = (System.Threading.Thread)Get(form, "analysisThread");
 			Assert.True(thread.IsAlive);
 			Assert.True(Control<Panel>(form, "pnlAnalyze").Visible);
 			Assert.True(Control<MenuItem>(form, "mnuAnalyze").Visible);
@@ -280,7 +280,7 @@ public class FormTests
 
 			AppOptions.BackgroundAnalysis = true;
 			form.HandleBackgroundAnalysis();
-			Assert.True(((System.Threading.Thread)Get(form, "t")).IsAlive);
+			Assert.True(((System.Threading.Thread)Get(form, "analysisThread")).IsAlive);
 			Assert.True(Control<MenuItem>(form, "mnuAnalyze").Enabled);
 		}
 		finally
