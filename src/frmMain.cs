@@ -967,7 +967,7 @@ namespace Pentasol
 		private void UpdateControls() 
 		{
 			lblMoves.Text = board.noOfMoves.ToString();
-			mnuUndo.Enabled = (board.noOfMoves > 0) ? true : false;
+			mnuUndo.Enabled = board.noOfMoves > 0;
 
 			// Create a list of all moves and add them to the pot moves list
 			lswPossibleMoves.Items.Clear();
@@ -1000,7 +1000,7 @@ namespace Pentasol
 
 		private void lswPossibleMoves_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			btnDoMove.Enabled = (lswPossibleMoves.SelectedIndices.Count == 0) ? false :  true;
+			btnDoMove.Enabled = lswPossibleMoves.SelectedIndices.Count > 0;
 			highlightMove = (lswPossibleMoves.SelectedIndices.Count > 0) ? (Move)(potMoves[lswPossibleMoves.SelectedIndices[0]]) : null;
 			picBoard.Invalidate(true);
 		}
