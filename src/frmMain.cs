@@ -1026,15 +1026,15 @@ namespace Pentasol
 		{
 			if (sender == mnuEnglish) 
 			{
-				SetLanguage("Default");
+				SetLanguage(AppOptions.LANGUAGE_DEFAULT);
 			} 
 			else if (sender == mnuSwedish) 
 			{
-				SetLanguage("Swedish");
+				SetLanguage(AppOptions.LANGUAGE_SWEDISH);
 			} 
 			else if(sender == mnuGerman) 
 			{
-				SetLanguage("German");
+				SetLanguage(AppOptions.LANGUAGE_GERMAN);
 			}
 		}
 
@@ -1044,21 +1044,21 @@ namespace Pentasol
 			AppOptions.CurrentLanguage = language;
 
 			// Change the selection mark in the Languages menu
-			if(language.Equals("Default")) 
+			if(language.Equals(AppOptions.LANGUAGE_DEFAULT)) 
 			{
 				currentResource = resourceDefault;
 				mnuEnglish.Checked = true;
 				mnuSwedish.Checked = false;
 				mnuGerman.Checked = false;
 			} 
-			else if(language.Equals("Swedish")) 
+			else if(language.Equals(AppOptions.LANGUAGE_SWEDISH)) 
 			{
 				currentResource = resourceSwedish;
 				mnuEnglish.Checked = false;
 				mnuSwedish.Checked = true;
 				mnuGerman.Checked = false;
 			}
-			else if(language.Equals("German"))
+			else if(language.Equals(AppOptions.LANGUAGE_GERMAN))
 			{
 				currentResource = resourceGerman;
 				mnuEnglish.Checked = false;

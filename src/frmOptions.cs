@@ -201,15 +201,15 @@ namespace Pentasol
 		/// </summary>
 		private void frmOptions_Load(Object sender, EventArgs e)
 		{
-			if (AppOptions.CurrentLanguage.Equals("Default"))
+			if (AppOptions.CurrentLanguage.Equals(AppOptions.LANGUAGE_DEFAULT))
 			{
 				this.currentResource = resourceDefault;
 			}
-			else if (AppOptions.CurrentLanguage.Equals("Swedish"))
+			else if (AppOptions.CurrentLanguage.Equals(AppOptions.LANGUAGE_SWEDISH))
 			{
 				this.currentResource = resourceSwedish;
 			}
-			else if (AppOptions.CurrentLanguage.Equals("German"))
+			else if (AppOptions.CurrentLanguage.Equals(AppOptions.LANGUAGE_GERMAN))
 			{
 				this.currentResource = resourceGerman;
 			}
