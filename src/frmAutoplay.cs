@@ -3,13 +3,8 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-// Namespace: Pentasol
-
 namespace Pentasol
 {  
-	// Class: frmAutoplay
-	// Parent: Form
-
 	public class frmAutoplay : Form
 	{
 		private System.ComponentModel.Container components = null;

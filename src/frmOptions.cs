@@ -5,13 +5,8 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Reflection;
 
-// Namespace: Pentasol
-
 namespace Pentasol
 {  
-	// Class: frmOptions
-	// Parent: Form
-
 	public class frmOptions : Form
 	{
 		private System.ComponentModel.Container components = null;
