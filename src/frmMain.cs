@@ -1195,9 +1195,8 @@ namespace Pentasol
 				// Build the board
 				foreach ( Move m in autoplay.bestGameMoves )
 				{
-					// GetAllMoves is called before every MakeMove, which suggests MakeMove relies
-					// on move state that GetAllMoves prepares. Dropping this call may change how
-					// the saved best game is replayed.
+					// Moves are generated before each MakeMove so that the born times are
+					// recorded, as in Autoplay.ReplayBestMoves.
 					board.GetAllMoves();
 					board.MakeMove(m);
 				}
@@ -1313,9 +1312,9 @@ namespace Pentasol
 
 					for(int b = 0; b < 1000; b++)
 					{
-						// The lock is taken on this ThreadWithState instance. No code shown here
-						// locks the same object, so it does not order these games against the main
-						// form reading the shared Autoplay.
+						// The lock is taken on this ThreadWithState instance. Nothing else locks
+						// it, so it does not order these games against the main form reading the
+						// shared Autoplay.
 						lock(this)
 						{
 								autoplay.PlayRandomGameU();
